@@ -24,7 +24,7 @@ namespace UnityEngine
                 if (behaviour.enabled && !behaviour._destroyed) behaviour.Send("Update");
             }
             Resume(r => !(r.Body.Current is WaitForEndOfFrame));
-            foreach (Camera camera in Behaviours().OfType<Camera>())
+            foreach (Camera camera in Object.FindObjectsOfType<Camera>())
             {
                 if (!camera.enabled || camera._destroyed) continue;
                 foreach (Behaviour behaviour in camera.gameObject._components.OfType<Behaviour>().ToArray())
