@@ -49,7 +49,10 @@ namespace UnityEngine
         public static void LoadLevel(int level)
         {
             foreach (GameObject gameObject in SceneObjects.Where(g => !g._kept).ToArray()) Object.Destroy(gameObject);
-            foreach (Behaviour behaviour in Behaviours()) behaviour.Send("OnLevelWasLoaded", level);
+            foreach (Behaviour behaviour in Behaviours())
+            {
+                if (!behaviour._destroyed) behaviour.Send("OnLevelWasLoaded", level);
+            }
         }
 
         private static Behaviour[] Behaviours()
