@@ -50,7 +50,7 @@ namespace Britenia.Tests
 
             Player.LoadLevel(1);
             Frames(5);
-            Assert.Equal(new[] { 0.75f, 0.5f, 0.25f }, DrawnAlphas());
+            Assert.Equal(new[] { 1f, 0.75f, 0.5f, 0.25f }, DrawnAlphas());
         }
 
         [Fact]

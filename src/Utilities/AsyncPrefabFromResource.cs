@@ -29,7 +29,7 @@ public class AsyncPrefabFromResource : MonoBehaviour
 
        	Debug.Log("resource ready");
 		
-		GameObject go = UnityEngine.Object.Instantiate(resourceRequest.asset, position, rotation) as GameObject;
+		GameObject go = resourceRequest.asset == null ? null : UnityEngine.Object.Instantiate(resourceRequest.asset, position, rotation) as GameObject;
        	if (onReadyCallback != null) { onReadyCallback(go); }
 		
 		Destroy(this.gameObject);

@@ -76,6 +76,7 @@ namespace Britenia.Utilities
             // covered.
             var color = fadeMaterial.color = fadeColor;
             color.a = 1;
+            lastAlpha = color.a;
             fadeMaterial.color = color;
             isFading = true;
 

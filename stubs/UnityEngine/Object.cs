@@ -48,11 +48,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Puts a copy of a GameObject asset into the scene; null gives null.
+        /// Puts a copy of a GameObject asset into the scene; null throws, as in the engine.
         /// </summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            if (original == null) return null;
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             return original is GameObject ? new GameObject(original.name + "(Clone)") : (Object)original.MemberwiseClone();
         }
     }
