@@ -52,7 +52,7 @@ namespace UnityEngine
         /// </summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("No original to copy.", nameof(original));
             return original is GameObject ? new GameObject(original.name + "(Clone)") : (Object)original.MemberwiseClone();
         }
     }
